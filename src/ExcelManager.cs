@@ -3,7 +3,7 @@ using UnityEngine;
 
 using System.Data;
 using System.IO;
-using Excel;
+using ExcelDataReader;
 
 public class ExcelManager : MonoBehaviour {
 	private string path;
@@ -194,6 +194,7 @@ public class ExcelManager : MonoBehaviour {
 						pos[k].x = float.Parse(value[(2 * k) + 1]);
 						pos[k].y = float.Parse(value[(2 * k) + 2]);
 					}
+					patrol.routePos = pos;
 					patrol.waitTime = float.Parse(value[(2 * pos.Length) + 1]);
 					patrol.MoveEase = (DG.Tweening.Ease)(Enum.Parse(typeof(DG.Tweening.Ease), value[(2 * pos.Length) + 3]));
 				} else if (cellArr[j] == "Rotate") {

@@ -56,6 +56,11 @@ public class MusicUI : BaseUI
         Invoke("Invok", 0.01f);
     }
 
+    private void Invok()
+    {
+        Init();
+    }
+
     public void Init()
     {
         inited = true;

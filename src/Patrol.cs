@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// 巡逻：沿路线点来回移动（关卡表 Patrol 列：点数,x1,y1,...,等待时间,移动时间,缓动）
+/// </summary>
+public class Patrol : MonoBehaviour
+{
+    public Vector2[] routePos;
+    public float waitTime;
+    public float moveTime;
+    public DG.Tweening.Ease MoveEase;
+}
