@@ -20,18 +20,20 @@ static class Host
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            string[] a = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            // The command, then the rest of the line (a path may hold spaces).
+            string[] a = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
             if (a.Length == 0) continue;
+            string[] args = a.Length > 1 ? a[1].Split(' ', 2) : new string[0];
             try
             {
                 switch (a[0])
                 {
                     case "wait": Engine.Run(float.Parse(a[1])); break;
-                    case "tap": Engine.Tap(float.Parse(a[1]), float.Parse(a[2])); Engine.Step(); break;
+                    case "tap": Engine.Tap(float.Parse(args[0]), float.Parse(args[1])); Engine.Step(); break;
                     case "click": Find(a[1]).GetComponent<Button>().Click(); Engine.Step(); break;
-                    case "type": Find(a[1]).GetComponent<Text>().text = a.Length > 2 ? a[2] : ""; break;
+                    case "type": Find(args[0]).GetComponent<Text>().text = args.Length > 1 ? args[1] : ""; break;
                     case "look":
-                        foreach (var root in a.Length > 1 ? new[] { Find(a[1]) } : Engine.Roots.ToArray()) Look(root.transform, "");
+                        foreach (var root in a.Length > 1 ? new[] { Find(a[1]) } : Engine.Roots.Where(r => r.activeSelf).ToArray()) Look(root.transform, "");
                         break;
                     case "pause": Engine.Pause(true); break;
                     case "resume": Engine.Pause(false); break;
@@ -53,20 +55,13 @@ static class Host
         return (parts.Length == 1 ? root.transform : root.transform.Find(parts[1]) ?? throw new ArgumentException("no " + path)).gameObject;
     }
 
-    /// <summary>The screen: each active object with its position and text; runs of like siblings are counted.</summary>
+    /// <summary>The screen: each active object with its position and text; like childless siblings are counted.</summary>
     static void Look(Transform t, string indent)
     {
-        if (!t.gameObject.activeInHierarchy) return;
         string text = t.GetComponent<Text>()?.text ?? t.GetComponent<TextMesh>()?.text;
         Console.WriteLine($"{indent}{t.name} {t.position}{(string.IsNullOrEmpty(text) ? "" : " \"" + text + "\"")}");
-        var kids = t.Cast<Transform>().Where(c => c.gameObject.activeInHierarchy).ToList();
-        for (int i = 0; i < kids.Count; i++)
-        {
-            int n = 1;
-            while (i + n < kids.Count && kids[i + n].name == kids[i].name && kids[i + n].childCount == 0 && kids[i].childCount == 0) n++;
-            if (n > 1) Console.WriteLine($"{indent}  {kids[i].name} x{n}");
-            else Look(kids[i], indent + "  ");
-            i += n - 1;
-        }
+        foreach (var group in t.Cast<Transform>().Where(c => c.gameObject.activeInHierarchy).GroupBy(c => c.childCount == 0 ? c.name : c.GetHashCode().ToString()))
+            if (group.Count() > 1) Console.WriteLine($"{indent}  {group.Key} x{group.Count()}");
+            else Look(group.First(), indent + "  ");
     }
 }
