@@ -63,7 +63,7 @@ public class ExcelManager : MonoBehaviour {
 	/// fails.
 	/// </summary>
 	void ReadExcel(string _levelName) {
-		FileStream fs = File.Open(path, FileMode.Open, FileAccess.Read);
+		using FileStream fs = File.Open(path, FileMode.Open, FileAccess.Read);
 		IExcelDataReader excelDataReader = ExcelReaderFactory.CreateOpenXmlReader(fs);
 		DataSet result = excelDataReader.AsDataSet();
 

@@ -13,6 +13,7 @@ public abstract class GameTest
     protected GameTest()
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ProgramTests");
         Engine.Reset();
         Debug.lines.Clear();
         Config.Game.BeginGame = false;
