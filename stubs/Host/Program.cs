@@ -28,7 +28,10 @@ static class Host
             {
                 switch (a[0])
                 {
-                    case "wait": Engine.Run(float.Parse(a[1])); break;
+                    case "wait":
+                        // A quarter of real time, so that the ranking server's answers arrive within the wait.
+                        for (int i = (int)(float.Parse(a[1]) / Engine.FrameTime); i > 0; i--) { Engine.Step(); System.Threading.Thread.Sleep(4); }
+                        break;
                     case "tap": Engine.Tap(float.Parse(args[0]), float.Parse(args[1])); Engine.Step(); break;
                     case "click": Find(a[1]).GetComponent<Button>().Click(); Engine.Step(); break;
                     case "type": Find(args[0]).GetComponent<Text>().text = args.Length > 1 ? args[1] : ""; break;
