@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 气流：把飞机往一个方向吹（关卡表 Airflow 列：方向,风力,震动强度）
+/// 气流的参数，只由关卡表读写（关卡表 Airflow 列：方向,风力,震动强度）
 /// </summary>
 public class Airflow : MonoBehaviour
 {

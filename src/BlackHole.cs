@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 黑洞：吸引飞机，进入死亡半径即死（关卡表 BlackHole 列）
+/// 黑洞的参数，只由关卡表读写（关卡表 BlackHole 列）
 /// </summary>
 public class BlackHole : MonoBehaviour
 {

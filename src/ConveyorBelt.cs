@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 传送带：把飞机往左或往右带（关卡表 ConveyorBelt 列：方向,力度）
+/// 传送带的参数，只由关卡表读写（关卡表 ConveyorBelt 列：方向,力度）
 /// </summary>
 public class ConveyorBelt : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 火焰：朝一个方向喷出再收回（关卡表 Fire 列）
+/// 火焰的参数，只由关卡表读写（关卡表 Fire 列）
 /// </summary>
 public class Fire : MonoBehaviour
 {

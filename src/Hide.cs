@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 闪烁：障碍物渐隐渐显（关卡表 Hide 列）
+/// 闪烁的参数，只由关卡表读写（关卡表 Hide 列）
 /// </summary>
 public class Hide : MonoBehaviour
 {

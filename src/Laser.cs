@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 激光：按间隔横向或纵向射出（关卡表 Laser 列）
+/// 激光的参数，只由关卡表读写（关卡表 Laser 列）
 /// </summary>
 public class Laser : MonoBehaviour
 {

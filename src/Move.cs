@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 移动：延时后移到目标点，可往返（关卡表 Move 列）
+/// 移动的参数，只由关卡表读写（关卡表 Move 列）
 /// </summary>
 public class Move : MonoBehaviour
 {

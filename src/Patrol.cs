@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 巡逻：沿路线点来回移动（关卡表 Patrol 列：点数,x1,y1,...,等待时间,移动时间,缓动）
+/// 巡逻的参数，只由关卡表读写（关卡表 Patrol 列：点数,x1,y1,...,等待时间,移动时间,缓动）
 /// </summary>
 public class Patrol : MonoBehaviour
 {

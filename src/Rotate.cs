@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 旋转：自转或绕一点公转（关卡表 Rotate 列）
+/// 旋转的参数，只由关卡表读写（关卡表 Rotate 列）
 /// </summary>
 public class Rotate : MonoBehaviour
 {

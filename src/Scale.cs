@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 缩放：按间隔放大缩小（关卡表 Scale 列）
+/// 缩放的参数，只由关卡表读写（关卡表 Scale 列）
 /// </summary>
 public class Scale : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 射击：朝一个方向发射（关卡表 Shoot 列：方向）
+/// 射击的参数，只由关卡表读写（关卡表 Shoot 列：方向）
 /// </summary>
 public class Shoot : MonoBehaviour
 {
