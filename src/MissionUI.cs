@@ -23,6 +23,8 @@ public class MissionUI : BaseUI
     public string shareType = "分享游戏";//分享任务的I2词条
     //每类任务的基础奖励，按MissionType顺序
     private int[] money = { 50, 20, 30, 30 };
+    //已列出末尾任务的类型：领取后本界面不再补上
+    private List<MissionType> ended = new List<MissionType>();
 
     public override void Show(UIShowAnimation _animation = UIShowAnimation.None)
     {
@@ -55,13 +57,15 @@ public class MissionUI : BaseUI
     {
         foreach (MissionType type in System.Enum.GetValues(typeof(MissionType)))
         {
-            if (!dic_mission.ContainsKey(type))
+            if (!dic_mission.ContainsKey(type) && !ended.Contains(type))
             {
                 Mission mission = Instantiate(missionTemplate.gameObject, missionTemplate.transform.parent).GetComponent<Mission>();
                 mission.missionType = type;
                 mission.gameObject.SetActive(true);
                 dic_mission.Add(type, mission);
                 mission.Init();
+                //只有末尾序号的任务一建好就可领取
+                if (mission.btMession.interactable) ended.Add(type);
             }
         }
     }

@@ -84,6 +84,22 @@ public class MissionTests : GameTest
     }
 
     [Fact]
+    public void The_last_cross_level_mission_pays_once_and_does_not_come_back()
+    {
+        var gm = CheckMission(1, 9, 1);
+        Entry(MissionType.CrossLevelDontDeadType).btMession.Click();
+        Engine.Run(3);
+        Assert.Equal(100, gm.Gold);
+        Entry(MissionType.CrossLevelDontDeadType).btMession.Click();
+        Engine.Run(3);
+        Assert.Equal(250, gm.Gold);
+        MUI.Hide();
+        MUI.Show();
+        Assert.False(MUI.dic_mission.ContainsKey(MissionType.CrossLevelDontDeadType));
+        Assert.Equal(2, Pref(Config.Mission.CrossLevelDontDeadTypeIndex));
+    }
+
+    [Fact]
     public void Close_hides_the_missions()
     {
         CheckMission(4, 4);
