@@ -58,13 +58,17 @@ static class Host
         return (parts.Length == 1 ? root.transform : root.transform.Find(parts[1]) ?? throw new ArgumentException("no " + path)).gameObject;
     }
 
-    /// <summary>The screen: each active object with its position and text; like childless siblings are counted.</summary>
+    /// <summary>The screen: each active object with its position, colour and text; like childless siblings are counted.</summary>
     static void Look(Transform t, string indent)
     {
         string text = t.GetComponent<Text>()?.text ?? t.GetComponent<TextMesh>()?.text;
-        Console.WriteLine($"{indent}{t.name} {t.position}{(string.IsNullOrEmpty(text) ? "" : " \"" + text + "\"")}");
+        Color? c = t.GetComponent<SpriteRenderer>()?.color ?? t.GetComponent<Image>()?.color ?? t.GetComponent<Text>()?.color ?? t.GetComponent<TextMesh>()?.color;
+        string colour = c == null || c == Color.white ? "" : " #" + Hex(c.Value.r) + Hex(c.Value.g) + Hex(c.Value.b) + (c.Value.a == 1 ? "" : Hex(c.Value.a));
+        Console.WriteLine($"{indent}{t.name} {t.position}{colour}{(string.IsNullOrEmpty(text) ? "" : " \"" + text + "\"")}");
         foreach (var group in t.Cast<Transform>().Where(c => c.gameObject.activeInHierarchy).GroupBy(c => c.childCount == 0 ? c.name : c.GetHashCode().ToString()))
             if (group.Count() > 1) Console.WriteLine($"{indent}  {group.Key} x{group.Count()}");
             else Look(group.First(), indent + "  ");
     }
+
+    static string Hex(float v) => Mathf.RoundToInt(v * 255).ToString("X2");
 }
