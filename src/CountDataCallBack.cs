@@ -4,11 +4,12 @@
 public class CountDataCallBack
 {
     public int count = -1;//拿不到时为-1
-    public event System.Action countBackEvent;
+    public delegate void countDelegate();
+    public event countDelegate countBackEvent;
 
     public void SetCount(int _count)
     {
         count = _count;
-        countBackEvent?.Invoke();
+        if (countBackEvent != null) countBackEvent();
     }
 }

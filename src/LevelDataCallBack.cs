@@ -8,20 +8,21 @@ public class LevelDataCallBack
     public LevelData self;//玩家自己的记录，没有时为null
     public int ranking;//玩家排名，从1开始
     public List<LevelData> TopTen = new List<LevelData>();
-    public event System.Action selfBackEvent;
-    public event System.Action rankBackEvent;
-    public event System.Action topTenBackEvent;
+    public delegate void levelDataDelegate();
+    public event levelDataDelegate selfBackEvent;
+    public event levelDataDelegate rankBackEvent;
+    public event levelDataDelegate topTenBackEvent;
 
     public void SetSelf(LevelData _self, int _ranking)
     {
         self = _self;
         ranking = _ranking;
-        selfBackEvent?.Invoke();
-        rankBackEvent?.Invoke();
+        if (selfBackEvent != null) selfBackEvent();
+        if (rankBackEvent != null) rankBackEvent();
     }
     public void SetTopTen(List<LevelData> _topTen)
     {
         TopTen = _topTen;
-        topTenBackEvent?.Invoke();
+        if (topTenBackEvent != null) topTenBackEvent();
     }
 }

@@ -33,14 +33,7 @@ namespace UnityEngine
         public Vector2 velocity;
     }
 
-    public class Collision2D
-    {
-        public Collider2D collider { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-    }
-
-    /// <summary>Moves the bodies by their velocity, then sends trigger and collision messages for overlapping boxes.</summary>
+    /// <summary>Moves the bodies by their velocity, then sends trigger messages for overlapping boxes.</summary>
     public static class Physics2D
     {
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
@@ -65,10 +58,9 @@ namespace UnityEngine
                     float ox = ax + bx - Mathf.Abs(ca.x - cb.x), oy = ay + by - Mathf.Abs(ca.y - cb.y);
                     if (ox <= 0 || oy <= 0) continue;
                     now.Add((a, b));
-                    bool isNew = !contacts.Contains((a, b)) && !contacts.Contains((b, a));
                     if (a.isTrigger || b.isTrigger)
                     {
-                        if (isNew) { Message(a, b, "OnTriggerEnter2D"); Message(b, a, "OnTriggerEnter2D"); }
+                        if (!contacts.Contains((a, b)) && !contacts.Contains((b, a))) { Message(a, b, "OnTriggerEnter2D"); Message(b, a, "OnTriggerEnter2D"); }
                         continue;
                     }
                     // The moving body leaves along the shallower axis and loses that part of its velocity.
@@ -82,11 +74,6 @@ namespace UnityEngine
                         body.transform.position += new Vector3(0, ca.y < cb.y ? -oy : oy, 0);
                         body.velocity.y = 0;
                     }
-                    if (isNew)
-                    {
-                        Message(a, b, "OnCollisionEnter2D", new Collision2D { collider = b });
-                        Message(b, a, "OnCollisionEnter2D", new Collision2D { collider = a });
-                    }
                 }
             }
             foreach (var (a, b) in contacts)
@@ -98,13 +85,13 @@ namespace UnityEngine
             contacts = now;
         }
 
-        static void Message(Collider2D self, Collider2D other, string name, object arg = null)
+        static void Message(Collider2D self, Collider2D other, string name)
         {
             var targets = self.GetComponents<MonoBehaviour>().ToList();
             Rigidbody2D body = self.attachedRigidbody;
             if (body != null && body.gameObject != self.gameObject) targets.AddRange(body.GetComponents<MonoBehaviour>());
             foreach (var mb in targets)
-                if (mb.isActiveAndEnabled) Engine.Send(mb, name, arg ?? other);
+                if (mb.isActiveAndEnabled) Engine.Send(mb, name, other);
         }
     }
 
@@ -143,19 +130,17 @@ namespace UnityEngine
     {
         public Color startColor = Color.white;
         public float startSpeed = 1, startSize = 1;
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class AudioClip : Object { }
-    public enum FFTWindow { Rectangular, Triangle, Hamming, Hanning, Blackman, BlackmanHarris }
+    public enum FFTWindow { BlackmanHarris }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, playOnAwake;
-        public float volume = 1;
+        public bool loop;
         public float time;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; time = 0; }
@@ -168,7 +153,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
-        public Color backgroundColor;
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
     }
 

@@ -47,8 +47,6 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 euler) => le += euler;
-        public void Translate(Vector3 v) => position += v;
-
         public Transform Find(string path)
         {
             Transform t = this;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's value types and static services (UnityEngine): vectors, colours, Mathf, Random,
-// Time, Screen, Input, Application, Debug, PlayerPrefs, JsonUtility. Only what the game's scripts call.
+// Time, Screen, Input, Application, Debug, PlayerPrefs. Only what the game's scripts call.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,9 +13,6 @@ namespace UnityEngine
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero => new Vector2(0, 0);
         public static Vector2 one => new Vector2(1, 1);
-        public float magnitude => (float)Math.Sqrt(x * x + y * y);
-        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static bool operator ==(Vector2 a, Vector2 b) => a.x == b.x && a.y == b.y;
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
@@ -32,12 +29,9 @@ namespace UnityEngine
         public Vector3(float x, float y, float z = 0) { this.x = x; this.y = y; this.z = z; }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
-        public static Vector3 up => new Vector3(0, 1, 0);
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
-        public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
-        public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
         public static Vector3 MoveTowards(Vector3 a, Vector3 b, float d)
         {
             Vector3 to = b - a;
@@ -46,9 +40,7 @@ namespace UnityEngine
         }
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
         public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
@@ -62,13 +54,6 @@ namespace UnityEngine
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color white => new Color(1, 1, 1);
-        public static Color black => new Color(0, 0, 0);
-        public static Color clear => new Color(0, 0, 0, 0);
-        public static Color Lerp(Color x, Color y, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-        }
         public static bool operator ==(Color x, Color y) => Math.Abs(x.r - y.r) + Math.Abs(x.g - y.g) + Math.Abs(x.b - y.b) + Math.Abs(x.a - y.a) < 1e-4f;
         public static bool operator !=(Color x, Color y) => !(x == y);
         public override bool Equals(object o) => o is Color c && c == this;
@@ -80,22 +65,12 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int f) => Math.Abs(f);
-        public static float Max(float a, float b) => Math.Max(a, b);
         public static int Max(int a, int b) => Math.Max(a, b);
-        public static float Min(float a, float b) => Math.Min(a, b);
-        public static int Min(int a, int b) => Math.Min(a, b);
-        public static float Clamp(float v, float min, float max) => Math.Clamp(v, min, max);
-        public static int Clamp(int v, int min, int max) => Math.Clamp(v, min, max);
         public static float Clamp01(float v) => Math.Clamp(v, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static float MoveTowards(float a, float b, float d) => Math.Abs(b - a) <= d ? b : a + Math.Sign(b - a) * d;
-        public static float Sign(float f) => f >= 0 ? 1 : -1;
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
-        public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static int RoundToInt(float f) => (int)Math.Round(f);
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
     }
 
     public static class Random
@@ -107,8 +82,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float timeScale = 1;
-        public static float deltaTime => Engine.FrameTime * timeScale;
+        public static float deltaTime => Engine.FrameTime;
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
     }
@@ -149,7 +123,6 @@ namespace UnityEngine
         static void Write(string s) { lines.Add(s); Console.WriteLine(s); }
         public static void Log(object message) => Write(message?.ToString());
         public static void LogWarning(object message) => Write("Warning: " + message);
-        public static void LogError(object message) => Write("Error: " + message);
         public static void LogException(Exception e) => Write("Error: " + (e.InnerException ?? e));
     }
 
@@ -168,7 +141,6 @@ namespace UnityEngine
         public static int GetInt(string key, int d = 0) => Data.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.Number ? (int)e.GetDouble() : d;
         public static float GetFloat(string key, float d = 0) => Data.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.Number ? (float)e.GetDouble() : d;
         public static string GetString(string key, string d = "") => Data.TryGetValue(key, out var e) && e.ValueKind == JsonValueKind.String ? e.GetString() : d;
-        public static bool HasKey(string key) => Data.ContainsKey(key);
         public static void DeleteKey(string key) => Data.Remove(key);
         public static void DeleteAll() { Data.Clear(); Save(); }
         public static void Save()
@@ -176,13 +148,6 @@ namespace UnityEngine
             Directory.CreateDirectory(Application.persistentDataPath);
             System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Data));
         }
-    }
-
-    public static class JsonUtility
-    {
-        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
-        public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
-        public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }

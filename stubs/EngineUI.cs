@@ -21,13 +21,12 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     [Serializable]
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, disabledColor;
+        public Color disabledColor;
     }
 
     [Serializable]
@@ -39,14 +38,10 @@ namespace UnityEngine.UI
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        Action listeners;
         internal Component owner;
-        public void AddListener(Action a) => listeners += a;
-        public void RemoveAllListeners() => listeners = null;
         public void Invoke()
         {
             foreach (var call in persistent) Call(call);
-            listeners?.Invoke();
         }
 
         void Call(string call)

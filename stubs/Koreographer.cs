@@ -9,12 +9,7 @@ using UnityEngine;
 
 namespace SonicBloom.Koreo
 {
-    public class KoreographyEvent
-    {
-        public readonly float StartTime; // the source's playing time (seconds) that the event is at
-
-        public KoreographyEvent(float startTime) { StartTime = startTime; }
-    }
+    public class KoreographyEvent { }
 
     public delegate void KoreographyEventCallback(KoreographyEvent evt);
 
@@ -75,7 +70,7 @@ namespace SonicBloom.Koreo
                         foreach (float t in e.Value)
                             for (float x = t + (float)System.Math.Ceiling((prev - t) / k.length) * k.length; x < now; x += k.length)
                             {
-                                try { callback(new KoreographyEvent(x)); }
+                                try { callback(new KoreographyEvent()); }
                                 catch (System.Exception ex) { Debug.LogException(ex); }
                             }
                     }

@@ -57,7 +57,7 @@ namespace I2.Loc
     public class Localize : MonoBehaviour
     {
         [SerializeField]
-        private string mTerm; // a prefab may set it
+        private string mTerm;
 
         public string Term
         {
@@ -67,11 +67,6 @@ namespace I2.Loc
                 mTerm = value;
                 GetComponent<Text>().text = LocalizationManager.GetTermTranslation(value);
             }
-        }
-
-        void Start()
-        {
-            if (!string.IsNullOrEmpty(mTerm)) Term = mTerm;
         }
     }
 }

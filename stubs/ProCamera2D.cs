@@ -7,12 +7,11 @@ using UnityEngine;
 
 namespace Com.LuisPedroFonseca.ProCamera2D
 {
-    public enum EaseType { EaseInOut, EaseOut, EaseIn, Linear }
+    public enum EaseType { EaseOut }
 
     public class ProCamera2D : MonoBehaviour
     {
         public bool FollowHorizontal = true;
-        public bool FollowVertical = true;
         readonly List<(Transform target, float h, float v)> targets = new List<(Transform, float, float)>();
         Vector3 shakeApplied;
 
@@ -39,22 +38,11 @@ namespace Com.LuisPedroFonseca.ProCamera2D
                     y += t.target.position.y * t.v; v += t.v;
                 }
                 if (FollowHorizontal && h > 0) p.x = x / h;
-                if (FollowVertical && v > 0) p.y = y / v;
+                if (v > 0) p.y = y / v;
             }
             var shake = GetComponent<ProCamera2DShake>();
             shakeApplied = shake ? shake.offset : Vector3.zero;
             transform.position = p + shakeApplied;
-        }
-
-        internal static float Evaluate(EaseType ease, float t)
-        {
-            switch (ease)
-            {
-                case EaseType.EaseIn: return t * t;
-                case EaseType.EaseOut: return 1 - (1 - t) * (1 - t);
-                case EaseType.EaseInOut: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
-                default: return t;
-            }
         }
     }
 
@@ -64,8 +52,9 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
     public class ProCamera2DCinematics : MonoBehaviour
     {
-        // newSize (the camera size at the target) is not kept: the only call passes 1 and nothing here draws.
-        readonly List<(Transform target, float easeIn, float hold, EaseType ease)> points = new List<(Transform, float, float, EaseType)>();
+        // newSize (the camera size at the target) is not kept: the only call passes 1 and nothing here draws;
+        // easeType is always EaseOut.
+        readonly List<(Transform target, float easeIn, float hold)> points = new List<(Transform, float, float)>();
         internal bool playing;
         bool begun;
         int index;
@@ -74,7 +63,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         public void AddCinematicTarget(Transform targetTransform, float easeInDuration, float holdDuration, float newSize, EaseType easeType)
         {
-            points.Add((targetTransform, easeInDuration, holdDuration, easeType));
+            points.Add((targetTransform, easeInDuration, holdDuration));
         }
 
         public void Play()
@@ -102,7 +91,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             if (!pt.target) return current;
             float k = pt.easeIn > 0 ? Mathf.Clamp01(time / pt.easeIn) : 1;
             var goal = new Vector3(pt.target.position.x, pt.target.position.y, current.z);
-            return k >= 1 ? goal : Vector3.Lerp(from, goal, ProCamera2D.Evaluate(pt.ease, k));
+            return k >= 1 ? goal : Vector3.Lerp(from, goal, 1 - (1 - k) * (1 - k));
         }
     }
 
