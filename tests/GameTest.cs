@@ -40,4 +40,5 @@ public abstract class GameTest
     protected static void Click(string path) => UIManager.Instance.transform.Find(path).GetComponent<Button>().Click();
     protected static T UI<T>(string path) => UIManager.Instance.GetUI<T>(path);
     protected static GameObject Find(string path) => GameObject.Find(path);
+    protected static void NoErrors() => Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Error"));
 }

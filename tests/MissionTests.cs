@@ -10,7 +10,6 @@ public class MissionTests : GameTest
     static MissionUI MUI => UI<MissionUI>(Config.UIPrefab.MissionUI);
     static Mission Entry(MissionType t) => MUI.dic_mission[t];
     static int Pref(string k) => PlayerPrefs.GetInt(k);
-    static void NoErrors() => Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Error"));
 
     static GameManager FlyUntil(Func<bool> done)
     {

@@ -7,7 +7,6 @@ public class PlayTests : GameTest
     static LevelManager LM => GameManager.Instance.levelManager;
     static Player Ship => GameManager.Instance.player;
     static void Tap(float x) { Engine.Tap(x, 900); Engine.Step(); }
-    static void NoErrors() => Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Error"));
 
     [Fact]
     public void Start_breaks_the_title_and_the_first_entry_begins_the_game()

@@ -44,7 +44,6 @@ public class RankTests : GameTest, IDisposable
 
     static Text T(string path) => UIManager.Instance.transform.Find(path).GetComponent<Text>();
     static string Texts(string path) => string.Join(" ", Enumerable.Range(0, 10).Select(i => T(path + i).text));
-    static void NoErrors() => Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Error"));
 
     [Fact]
     public void Sign_up_refuses_empty_long_and_taken_names_then_saves_uploads_and_reopens_the_ranking()

@@ -7,7 +7,6 @@ using Xunit;
 public class StartTests : GameTest
 {
     static Transform Ui(string path) => UIManager.Instance.transform.Find(path);
-    static void NoErrors() => Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Error"));
 
     [Fact]
     public void Logo_fades_in_its_pieces_merges_them_and_loads_the_game()

@@ -17,8 +17,6 @@ public class WorldTests : GameTest
         return gm;
     }
 
-    static void NoErrors() => Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Error"));
-
     [Fact]
     public void A_touchDead_block_kills_the_ship_which_comes_back_at_the_birth_point_on_a_reset_level()
     {
