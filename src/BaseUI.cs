@@ -74,8 +74,6 @@ public class BaseUI : MonoBehaviour
                 {
                     if (_destroy)
                     {
-                        // Only the instant path unregisters from UIManager before destroying; the
-                        // animated paths destroy without RemoveUI.
                         UIManager.Instance.RemoveUI(this);
                         Destroy(gameObject);
                     }
@@ -91,6 +89,7 @@ public class BaseUI : MonoBehaviour
                     root.DOMove(new Vector3(-Screen.width * 3 / 2, Screen.height / 2), 1f).onComplete = ()=>{
                         if (_destroy)
                         {
+                            UIManager.Instance.RemoveUI(this);
                             Destroy(gameObject);
                         }
                         else
@@ -106,6 +105,7 @@ public class BaseUI : MonoBehaviour
                     root.DOMove((new Vector3(Screen.width * 3 / 2, Screen.height / 2)), 1f).onComplete = ()=>{
                         if (_destroy)
                         {
+                            UIManager.Instance.RemoveUI(this);
                             Destroy(gameObject);
                         }
                         else
@@ -122,6 +122,7 @@ public class BaseUI : MonoBehaviour
                     {
                         if (_destroy)
                         {
+                            UIManager.Instance.RemoveUI(this);
                             Destroy(gameObject);
                         }
                         else

@@ -64,7 +64,7 @@ public class ExcelManager : MonoBehaviour {
 	/// </summary>
 	void ReadExcel(string _levelName) {
 		using FileStream fs = File.Open(path, FileMode.Open, FileAccess.Read);
-		IExcelDataReader excelDataReader = ExcelReaderFactory.CreateOpenXmlReader(fs);
+		using IExcelDataReader excelDataReader = ExcelReaderFactory.CreateOpenXmlReader(fs);
 		DataSet result = excelDataReader.AsDataSet();
 
 		int columnCount = result.Tables[_levelName].Columns.Count;
@@ -124,7 +124,7 @@ public class ExcelManager : MonoBehaviour {
 
 					BlackHole blackHole = go.AddComponent<BlackHole>();
 					blackHole.gravitationForce = float.Parse(value[0]);
-					blackHole.deadRadius = float.Parse(value[2]);
+					blackHole.deadRadius = float.Parse(value[1]);
 				} else if (cellArr[j] == "ConveyorBelt") {
 					if (string.IsNullOrEmpty(result.Tables[_levelName].Rows[i][j].ToString())) continue;
 					string[] value = result.Tables[_levelName].Rows[i][j].ToString().Split(',');
@@ -168,6 +168,7 @@ public class ExcelManager : MonoBehaviour {
 					string[] value = result.Tables[_levelName].Rows[i][j].ToString().Split(',');
 
 					Move move = go.AddComponent<Move>();
+					move.delayTime = float.Parse(value[0]);
 					move.loopEnable = bool.Parse(value[1]);
 					move.loopType = (DG.Tweening.Ease)(Enum.Parse(typeof(DG.Tweening.Ease), value[2]));
 					move.targetPosition.x = float.Parse(value[3]);
@@ -187,8 +188,8 @@ public class ExcelManager : MonoBehaviour {
 
 					Patrol patrol = go.AddComponent<Patrol>();
 					// The cell starts with a point count n followed by n x,y pairs. For example,
-					// "2,1,0,3,0,w,m,e" gives points (1,0) and (3,0), reads waitTime at index 2n+1
-					// = 5, and reads the ease at index 2n+3 = 7.
+					// "2,1,0,3,0,w,m,e" gives points (1,0) and (3,0), then waitTime, moveTime and the
+					// ease at indices 2n+1 to 2n+3 = 5 to 7.
 					Vector2[] pos = new Vector2[int.Parse(value[0])];
 					for (int k = 0; k < pos.Length; k++) {
 						pos[k].x = float.Parse(value[(2 * k) + 1]);
@@ -196,6 +197,7 @@ public class ExcelManager : MonoBehaviour {
 					}
 					patrol.routePos = pos;
 					patrol.waitTime = float.Parse(value[(2 * pos.Length) + 1]);
+					patrol.moveTime = float.Parse(value[(2 * pos.Length) + 2]);
 					patrol.MoveEase = (DG.Tweening.Ease)(Enum.Parse(typeof(DG.Tweening.Ease), value[(2 * pos.Length) + 3]));
 				} else if (cellArr[j] == "Rotate") {
 					if (string.IsNullOrEmpty(result.Tables[_levelName].Rows[i][j].ToString())) continue;
@@ -213,8 +215,8 @@ public class ExcelManager : MonoBehaviour {
 
 					Scale scale = go.AddComponent<Scale>();
 					scale.scaleEase = (DG.Tweening.Ease)(Enum.Parse(typeof(DG.Tweening.Ease), value[0]));
-					scale.scaleInterval = float.Parse(value[2]);
-					scale.scaleValue = float.Parse(value[3]);
+					scale.scaleInterval = float.Parse(value[1]);
+					scale.scaleValue = float.Parse(value[2]);
 				} else if (cellArr[j] == "Shoot") {
 					if (string.IsNullOrEmpty(result.Tables[_levelName].Rows[i][j].ToString())) continue;
 					string[] value = result.Tables[_levelName].Rows[i][j].ToString().Split(',');
@@ -379,7 +381,7 @@ public class ExcelManager : MonoBehaviour {
 				index++;
 				if(level.obstacleList[i].GetComponent<Patrol>() != null) {
 					Patrol patrol = level.obstacleList[i].GetComponent<Patrol>();
-					string posString = patrol.routePos.Length + "," + patrol.routePos[0] + "," + patrol.routePos[1] + ",";
+					string posString = patrol.routePos.Length + ",";
 					foreach(Vector2 pos in patrol.routePos) {
 						posString += pos.x + "," + pos.y + ",";
 					}
@@ -407,6 +409,7 @@ public class ExcelManager : MonoBehaviour {
 				index++;
 				if (level.obstacleList[i].GetComponent<Shoot>() != null) {
 					Shoot shoot = level.obstacleList[i].GetComponent<Shoot>();
+					worksheet.Cells[columnIndex[index] + (i + startRow)].Value = shoot.directionType.ToString();
 				}
 				index++;
 				if(level.obstacleList[i].GetComponent<Teleporting>() != null) {

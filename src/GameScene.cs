@@ -95,6 +95,7 @@ public class GameScene : MonoBehaviour {
     }
     private IEnumerator destroy_ObstacleParticle(GameObject _particle) {
         yield return new WaitForSeconds(2);
+        Destroy(_particle.GetComponent<Renderer>().material);
         Destroy(_particle);
     }
     /// <summary>

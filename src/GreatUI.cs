@@ -92,7 +92,7 @@ public class GreatUI : BaseUI {
             // choosing to rate, and only when the fifth star is showing.
             if ((System.DateTime.Now - pasueTime).TotalSeconds > 10 && reward)//如果暂停时间大于十秒，且接受了奖励
             {
-                if (img_star[4].gameObject.activeSelf)
+                if (img_star[4].color.a > 0)
                 {
                     // Five coin effects fly from the fifth star; the actual gain is the flat 100
                     // added below.

@@ -68,7 +68,7 @@ public class Level : MonoBehaviour
             }
             // First entry of a run: show the game UI, enable the lower rest area, start the game
             // and move the respawn point onto that rest area.
-            if(levelIndex == GameManager.Instance.levelManager.initLevelIndex) {//第一次进入飞机关卡
+            if(levelIndex == GameManager.Instance.levelManager.initLevelIndex && !Config.Game.BeginGame) {//第一次进入飞机关卡
                 UIManager.Instance.GetUI(Config.UIPrefab.GameUI).gameObject.SetActive(true);
                 GameManager.Instance.levelManager.levelRestD.gameObject.SetActive(true);
                 GameManager.Instance.levelManager.levelRestD.startLine.GetComponent<BoxCollider2D>().isTrigger = false;
@@ -144,7 +144,7 @@ public class Level : MonoBehaviour
         if(this == GameManager.Instance.levelManager.currLevel) {
             // The opening level sits just above the top edge of the camera view; later levels
             // start right where the upper rest area ends.
-            transform.position = new Vector2(0, levelIndex == GameManager.Instance.levelManager.initLevelIndex ? Camera.main.transform.position.y + Camera.main.orthographicSize + levelCenterToBottom : GameManager.Instance.levelManager.levelRestT.endLine.transform.position.y + levelCenterToBottom);//第一关卡显示在相机外正上方;
+            transform.position = new Vector2(0, levelIndex == GameManager.Instance.levelManager.initLevelIndex && !Config.Game.BeginGame ? Camera.main.transform.position.y + Camera.main.orthographicSize + levelCenterToBottom : GameManager.Instance.levelManager.levelRestT.endLine.transform.position.y + levelCenterToBottom);//第一关卡显示在相机外正上方;
             gameObject.name = "Level_" + GameManager.Instance.levelManager.currLevelIndex;
             // The current level's end line is disabled; the boss level follows directly above it.
             endLine.gameObject.SetActive(false);
@@ -166,7 +166,7 @@ public class Level : MonoBehaviour
         else if(this == GameManager.Instance.levelManager.levelRestD) {
             // The lower rest area is hidden on the opening level and placed directly below the
             // current level.
-            gameObject.SetActive(!(GameManager.Instance.levelManager.currLevelIndex == GameManager.Instance.levelManager.initLevelIndex));
+            gameObject.SetActive(!(GameManager.Instance.levelManager.currLevelIndex == GameManager.Instance.levelManager.initLevelIndex && !Config.Game.BeginGame));
             transform.position = new Vector2(0, GameManager.Instance.levelManager.currLevel.startLine.transform.position.y - levelCenterToTop);
             gameObject.name = "Rest";
             isRest = true;

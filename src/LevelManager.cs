@@ -128,6 +128,7 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     public void GameWin()
     {
+        Config.Game.BeginGame = false;
         InitLevel(initLevelIndex);
     }
     /// <summary>

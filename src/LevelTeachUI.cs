@@ -94,8 +94,11 @@ public class LevelTeachUI : BaseUI
             instruct.transform.DOScale(2, 1);
             instruct.GetComponent<Image>().DOFade(0, 1).onComplete = () =>
             {
-                // Resets the scale to zero once the fade ends, ready for the next pulse.
+                // Resets the scale to zero and the alpha to full once the fade ends, ready for the
+                // next pulse.
                 instruct.transform.localScale = Vector3.zero;
+                Color color = instruct.GetComponent<Image>().color;
+                instruct.GetComponent<Image>().color = new Color(color.r, color.g, color.b, 1);
             };
             yield return new WaitForSeconds(1);
         }

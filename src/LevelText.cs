@@ -41,7 +41,7 @@ public class LevelText : MonoBehaviour {
                 textMesh.text = LocalizationManager.GetTermTranslation(Tools.GetLevelHintWithIndex(GameManager.Instance.levelManager.currLevelIndex));
                 textMesh.fontSize = 45;
             } else {
-                textMesh.text = "第" + GameManager.Instance.playTimesThisLevel + "次挑战";
+                textMesh.text = LocalizationManager.GetTermTranslation("第X次挑战").Replace("X", GameManager.Instance.playTimesThisLevel.ToString());
             }
         }
     }

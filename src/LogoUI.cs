@@ -39,6 +39,7 @@ public class LogoUI : MonoBehaviour {
         // Unity stops progress at 0.9 while activation is held, so this means loaded; the splash
         // also stays at least 2 seconds.
         if(asyncOperation.progress >= 0.9f && time>=2) {
+            enabled = false;
             ChangeScene();
         }
     }
@@ -53,6 +54,7 @@ public class LogoUI : MonoBehaviour {
     }
 
     private void ChangeScene() {
+        StopAllCoroutines();
         for(int i = 0; i < tweenerArr.Length; i++) {
             tweenerArr[i].Kill();
         }

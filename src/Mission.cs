@@ -113,9 +113,8 @@ public class Mission : MonoBehaviour
     //点击领取奖励
     public void OnClickReceiveReward()
     {
-        // A new ColorBlock replaces every state color; white disabled keeps the button from
-        // greying out after the claim.
-        ColorBlock cb = new ColorBlock();
+        // Only the disabled color changes; white keeps the button from greying out after the claim.
+        ColorBlock cb = btMession.colors;
         cb.disabledColor = Color.white;
         btMession.colors = cb;
         // Turned off before the coroutine so a second tap cannot pay twice.

@@ -46,8 +46,8 @@ public class RankUI : BaseUI
 
     public override void Show(UIShowAnimation _animation = UIShowAnimation.None)
     {
-        RefreshInfo();
         base.Show(_animation);
+        RefreshInfo();
     }
 
     private void OnDisable()

@@ -190,10 +190,9 @@ public class MissionTests : GameTest
     [InlineData(false, 0)]
     public void Back_after_10_s_with_the_fifth_star_flies_five_coins_and_adds_100(bool fifth, int gain)
     {
-        var ui = Stars(5);
+        var ui = Stars(fifth ? 5 : 4);
         var gm = GameManager.Instance;
         Click("GreatUI/root/bt_great");
-        Find("UIManager/GreatUI/root/star5/img").SetActive(fifth);
         int gold = gm.Gold;
         Away(ui, 10.5);
         Assert.Equal(gold + gain, gm.Gold);

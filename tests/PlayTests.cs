@@ -122,6 +122,21 @@ public class PlayTests : GameTest
         NoErrors();
     }
 
+    /// <summary>With level 1 as the first level, the wrap after the last one is no new start.</summary>
+    [Fact]
+    public void A_wrap_onto_the_first_level_builds_it_above_the_rest_area_and_keeps_the_game_time()
+    {
+        var gm = StartGame(); Play(1.5f); Engine.Run(1.5f);
+        LM.initLevelIndex = 1; LM.currLevelIndex = 15;
+        LM.NewLevel(); Engine.Step();
+        Assert.Equal(LM.levelRestT.endLine.position.y, LM.currLevel.startLine.position.y, 2);
+        float time = gm.gameTime;
+        Ship.transform.position = new Vector3(0, LM.currLevel.startLine.position.y - 0.5f, 0);
+        Engine.Run(0.3f);
+        Assert.True(gm.gameTime > time);
+        NoErrors();
+    }
+
     [Theory, InlineData(14, "坚持住！"), InlineData(15, "第3次挑战")]
     public void Rest_text_shows_the_hint_up_to_level_14_then_the_attempt(int level, string text)
     {
@@ -156,5 +171,6 @@ public class PlayTests : GameTest
         Engine.Run(1.05f);
         Assert.Equal(new Vector3(100, 200, 0), teach.transform.Find("root/finger").position);
         Assert.Equal(new Vector3(100, 260, 0), teach.transform.Find("root/finger/pos").position);
+        Assert.True(teach.transform.Find("root/finger/pos").GetComponent<Image>().color.a > 0.5f);
     }
 }

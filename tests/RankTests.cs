@@ -51,6 +51,7 @@ public class RankTests : GameTest, IDisposable
         StartGame();
         Click("StartUI/root/rank");
         Assert.True(UI<RegisterUI>(Config.UIPrefab.RegisterUI).gameObject.activeSelf);
+        Assert.False(UI<RankUI>(Config.UIPrefab.RankUI).gameObject.activeSelf);
         Text name = T("RegisterUI/root/name"), hint = T("RegisterUI/root/hint");
         foreach (var (n, h) in new[] { ("", "不能为空"), (new string('a', 20), "少于20个字符"), ("p3", "已被注册") })
         {

@@ -103,6 +103,7 @@ public class StartTests : GameTest
         ui.Hide(UIHideAnimation.CenterMoveToLeft, true);
         Engine.Run(1.1f);
         Assert.True(ui == null);
+        Assert.Null(UIManager.Instance.GetUI(Config.UIPrefab.AskUI));
         NoErrors();
     }
 
