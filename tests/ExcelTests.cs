@@ -13,7 +13,7 @@ public class ExcelTests : GameTest
         StartGame();
         excel = new GameObject().AddComponent<ExcelManager>();
         Engine.Step();
-        Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Error"));
+        NoErrors();
         return Find("Level_template(Clone)").transform;
     }
 
