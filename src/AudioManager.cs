@@ -19,13 +19,13 @@ public class AudioManager : MonoBehaviour
                 // AudioManager placed in a scene gets none and PlayLong would fail.
                 audioSourceShot = new GameObject("audioSourceShot").AddComponent<AudioSource>();
                 audioSourceShot.transform.SetParent(audioManager.transform);
-                audioSourcebBg= new GameObject("audioSourcebBg").AddComponent<AudioSource>();
-                audioSourcebBg.transform.SetParent(audioManager.transform);
+                audioSourceBg= new GameObject("audioSourceBg").AddComponent<AudioSource>();
+                audioSourceBg.transform.SetParent(audioManager.transform);
             }
             return audioManager;
         }
     }
-    private static AudioSource  audioSourceShot,audioSourcebBg;
+    private static AudioSource  audioSourceShot,audioSourceBg;
 
     void Awake()
     {
@@ -54,11 +54,11 @@ public class AudioManager : MonoBehaviour
     public void PlayLong(AudioClip _audioClip)
     {
         // Stopping first keeps the old clip from playing on when the new one is null.
-        audioSourcebBg.Stop();
-        audioSourcebBg.clip = _audioClip;
-        if (audioSourcebBg.clip != null)
+        audioSourceBg.Stop();
+        audioSourceBg.clip = _audioClip;
+        if (audioSourceBg.clip != null)
         {
-            audioSourcebBg.Play();//播放音乐
+            audioSourceBg.Play();//播放音乐
         }
     }
 

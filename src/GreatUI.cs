@@ -16,7 +16,7 @@ public class GreatUI : BaseUI {
     [SerializeField]
     private GameObject bt_no;//不给予评价按钮
     private bool reward = false;//接受奖励判定
-    private System.DateTime pasueTime = System.DateTime.MinValue;//程序暂停时间
+    private System.DateTime pauseTime = System.DateTime.MinValue;//程序暂停时间
 
     void Start()
     {
@@ -77,20 +77,20 @@ public class GreatUI : BaseUI {
             return;
         }
         clicked = true;
-        StartCoroutine(aniamtion(_index));
+        StartCoroutine(Animation(_index));
     }
     //当程序暂停
     private void OnApplicationPause(bool pause)
     {
         if (pause)//当程序暂停
         {
-            pasueTime = System.DateTime.Now;//获得当前时间
+            pauseTime = System.DateTime.Now;//获得当前时间
         }
         else
         {
             // Coins are given only if the player left the app for more than 10 seconds after
             // choosing to rate, and only when the fifth star is showing.
-            if ((System.DateTime.Now - pasueTime).TotalSeconds > 10 && reward)//如果暂停时间大于十秒，且接受了奖励
+            if ((System.DateTime.Now - pauseTime).TotalSeconds > 10 && reward)//如果暂停时间大于十秒，且接受了奖励
             {
                 if (img_star[4].color.a > 0)
                 {
@@ -124,7 +124,7 @@ public class GreatUI : BaseUI {
         base.Hide(UIHideAnimation.None, true);//删除自己
     }
     //协程，播放动画
-    private IEnumerator aniamtion(int _index)
+    private IEnumerator Animation(int _index)
     {
         //星星逐个显示效果
         for (int i = 0; i < _index; i++)

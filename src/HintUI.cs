@@ -6,7 +6,7 @@ public class HintUI : BaseUI
 {
 
     [SerializeField]
-    private Transform gird;
+    private Transform grid;
     // Use this for initialization
     void Start()
     {
@@ -18,10 +18,10 @@ public class HintUI : BaseUI
     {
 
     }
-    public void CreatHint(string _hint)
+    public void CreateHint(string _hint)
     {
-        GameObject hint = GameObject.Instantiate(Resources.Load<GameObject>("Prefab/hint"), gird);
-        hint.transform.SetParent(gird);
+        GameObject hint = GameObject.Instantiate(Resources.Load<GameObject>("Prefab/hint"), grid);
+        hint.transform.SetParent(grid);
         hint.GetComponent<Text>().text = _hint;
         // The text stays fully visible for one second, then fades over one second; the instance is
         // destroyed only after the fade completes.

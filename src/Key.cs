@@ -3,7 +3,7 @@ using UnityEngine;
 public class Key : MonoBehaviour
 {
     [HideInInspector]
-    public Lock lookPar;
+    public Lock targetLock;
    
 
     bool follow;                // 开始跟随
@@ -16,7 +16,7 @@ public class Key : MonoBehaviour
     {
         // Once the lock's unlock flag is set the key stops following and stays where it was last
         // placed.
-        if (follow&&!lookPar.unlock)
+        if (follow&&!targetLock.unlock)
         {
             // Sits the key 0.2 units above the player's height offset, e.g. height 1 gives 1.2
             // above the player's position.
@@ -27,7 +27,7 @@ public class Key : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.gameObject.tag == Config.Tag.Player && !lookPar.unlock)
+        if (collision.gameObject.tag == Config.Tag.Player && !targetLock.unlock)
         {
             follow = true;
         }

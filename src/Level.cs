@@ -191,7 +191,7 @@ public class Level : MonoBehaviour
     //销毁所有双屏子物体碰撞体
     public void DestroyColliders() {
         foreach(var obs in obstacleList) {
-            obs.DestroColliders();
+            obs.DestroyColliders();
         }
     }
     

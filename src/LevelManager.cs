@@ -60,7 +60,7 @@ public class LevelManager : MonoBehaviour
     {
         // Runs before the index is incremented, so missions and records are judged against the
         // level just cleared, not the one being built.
-        CheckMisssion();
+        CheckMission();
         //存档
         GameManager.Instance.SaveData();
 
@@ -87,7 +87,7 @@ public class LevelManager : MonoBehaviour
     /// <summary>
     /// 检查任务
     /// </summary>
-    public void CheckMisssion()
+    public void CheckMission()
     {
         //横板游戏的通用任务
         PlayerPrefs.SetInt(Config.Mission.CrossHighestLevel, Mathf.Max(PlayerPrefs.GetInt(Config.Mission.CrossHighestLevel), currLevelIndex));//横板游戏关卡历史最高纪录

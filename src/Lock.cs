@@ -12,7 +12,7 @@ public class Lock : MonoBehaviour
 
     private void Start()
     {
-        key.lookPar = this;
+        key.targetLock = this;
     }
 
     private void OnTriggerEnter2D(Collider2D collision)

@@ -12,10 +12,10 @@ public class Mission : MonoBehaviour
     public MissionType missionType;
     //任务描述
     [SerializeField]
-    private Text messionText;
+    private Text missionText;
     //领取任务奖励
     [SerializeField]
-    public Button btMession;
+    public Button btMission;
     //任务金币数量
     [SerializeField]
     private Text txtMoney;
@@ -38,29 +38,29 @@ public class Mission : MonoBehaviour
     //任务ui初始化
     public void Init()
     {
-        btMession.interactable = false;
+        btMission.interactable = false;
         //通关不死
         if (missionType == MissionType.CrossLevelDontDeadType)
         {
             // The money shown is later parsed back into gold, so it must stay a plain integer
             // string.
             txtMoney.text = UIManager.Instance.GetUI<MissionUI>(Config.UIPrefab.MissionUI).GetMoney(missionType, PlayerPrefs.GetInt(Config.Mission.CrossLevelDontDeadTypeIndex)).ToString();
-            messionText.GetComponent<Localize>().Term = UIManager.Instance.GetUI<MissionUI>(Config.UIPrefab.MissionUI).crossLevelDontDeadType.ToString();
+            missionText.GetComponent<Localize>().Term = UIManager.Instance.GetUI<MissionUI>(Config.UIPrefab.MissionUI).crossLevelDontDeadType.ToString();
             // Claimable only when the stored index is exactly 2.
             if(PlayerPrefs.GetInt(Config.Mission.CrossLevelDontDeadTypeIndex)==2)
             {
-                btMession.interactable = true;
+                btMission.interactable = true;
             }
         }
         //玩家等级
         else if(missionType == MissionType.PlayerLevelType)
         {
             txtMoney.text = UIManager.Instance.GetUI<MissionUI>(Config.UIPrefab.MissionUI).GetMoney(missionType, PlayerPrefs.GetInt(Config.Mission.PlayerLevelTypeIndex)).ToString();
-            messionText.GetComponent<Localize>().Term = UIManager.Instance.GetUI<MissionUI>(Config.UIPrefab.MissionUI).playerLevelType.ToString();
+            missionText.GetComponent<Localize>().Term = UIManager.Instance.GetUI<MissionUI>(Config.UIPrefab.MissionUI).playerLevelType.ToString();
             // Claimable only when the stored level index is exactly 10.
             if (PlayerPrefs.GetInt(Config.Mission.PlayerLevelTypeIndex) == 10)
             {
-                btMession.interactable = true;
+                btMission.interactable = true;
             }
         }
         //随机任务
@@ -69,13 +69,13 @@ public class Mission : MonoBehaviour
             // Random and share missions pass 0 as the index and stay locked until ButtonEnable is
             // called.
             txtMoney.text = UIManager.Instance.GetUI<MissionUI>(Config.UIPrefab.MissionUI).GetMoney(missionType,0).ToString();
-            messionText.GetComponent<Localize>().Term = UIManager.Instance.GetUI<MissionUI>(Config.UIPrefab.MissionUI).randomMissionType.ToString();
+            missionText.GetComponent<Localize>().Term = UIManager.Instance.GetUI<MissionUI>(Config.UIPrefab.MissionUI).randomMissionType.ToString();
         }
         //分享类型
         else if(missionType == MissionType.ShareType)
         {
             txtMoney.text = UIManager.Instance.GetUI<MissionUI>(Config.UIPrefab.MissionUI).GetMoney(missionType, 0).ToString();
-            messionText.GetComponent<Localize>().Term = UIManager.Instance.GetUI<MissionUI>(Config.UIPrefab.MissionUI).shareType.ToString();
+            missionText.GetComponent<Localize>().Term = UIManager.Instance.GetUI<MissionUI>(Config.UIPrefab.MissionUI).shareType.ToString();
         }
         
     }
@@ -94,10 +94,10 @@ public class Mission : MonoBehaviour
         // lists this mission.
         UIManager.Instance.GetUI<MissionUI>(Config.UIPrefab.MissionUI).dic_mission.Remove(missionType);
         // Every part waits one second, then fades over half a second, so they all vanish together.
-        messionText.DOFade(0, 0.5f).SetDelay(0.5f + 0.5f);
+        missionText.DOFade(0, 0.5f).SetDelay(0.5f + 0.5f);
         txtMoney.DOFade(0, 0.5f).SetDelay(0.5f + 0.5f);
-        btMession.image.DOFade(0, 0.5f).SetDelay(0.5f + 0.5f);
-        btMession.transform.Find("Checkmark").GetComponent<Text>().DOFade(0, 0.5f).SetDelay(0.5f + 0.5f);
+        btMission.image.DOFade(0, 0.5f).SetDelay(0.5f + 0.5f);
+        btMission.transform.Find("Checkmark").GetComponent<Text>().DOFade(0, 0.5f).SetDelay(0.5f + 0.5f);
         icon.GetComponent<Image>().DOFade(0, 0.5f).SetDelay(0.5f + 0.5f).onComplete = () =>
         {
             // Refresh runs after Destroy so the list is rebuilt without this entry.
@@ -108,17 +108,17 @@ public class Mission : MonoBehaviour
     //使得按钮不能被关闭
     public void ButtonEnable()
     {
-        btMession.interactable = true;
+        btMission.interactable = true;
     }
     //点击领取奖励
     public void OnClickReceiveReward()
     {
         // Only the disabled color changes; white keeps the button from greying out after the claim.
-        ColorBlock cb = btMession.colors;
+        ColorBlock cb = btMission.colors;
         cb.disabledColor = Color.white;
-        btMession.colors = cb;
+        btMission.colors = cb;
         // Turned off before the coroutine so a second tap cannot pay twice.
-        btMession.interactable = false;
+        btMission.interactable = false;
         StartCoroutine(ReceiveReward());
     }
     IEnumerator ReceiveReward()

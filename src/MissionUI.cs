@@ -65,7 +65,7 @@ public class MissionUI : BaseUI
                 dic_mission.Add(type, mission);
                 mission.Init();
                 //只有末尾序号的任务一建好就可领取
-                if (mission.btMession.interactable) ended.Add(type);
+                if (mission.btMission.interactable) ended.Add(type);
             }
         }
     }

@@ -32,7 +32,7 @@ public class Obstacle : MonoBehaviour
         }
     }
 
-    public void DestroColliders()
+    public void DestroyColliders()
     {
         foreach (Collider2D item in GetComponents<Collider2D>())
         {

@@ -39,16 +39,16 @@ public class RegisterUI : BaseUI
             UIManager.Instance.GetUI(Config.UIPrefab.RankUI).Hide(UIHideAnimation.None,false);
         }
         levelDataCallBack.selfBackEvent += RegisterInfoCallBack;
-        selfDataCallBack.selfBackEvent += Self_CallBall;
+        selfDataCallBack.selfBackEvent += Self_CallBack;
     }
 
     private void OnDisable()
     {
         levelDataCallBack.selfBackEvent -= RegisterInfoCallBack;
-        selfDataCallBack.selfBackEvent -= Self_CallBall;
+        selfDataCallBack.selfBackEvent -= Self_CallBack;
     }
 
-    private void Self_CallBall()
+    private void Self_CallBack()
     {
         // A record already exists for this name, so it counts as taken and nothing is saved.
         if (selfDataCallBack.self != null)

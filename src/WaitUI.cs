@@ -29,7 +29,7 @@ public class WaitUI : MonoBehaviour {
 	{
         if (coroutine != null) 
             StopCoroutine(coroutine);
-        coroutine = StartCoroutine(aniamtion());
+        coroutine = StartCoroutine(Animation());
 	}
 
 	private void OnDisable()
@@ -38,7 +38,7 @@ public class WaitUI : MonoBehaviour {
             StopCoroutine(coroutine);
     }
 
-	private IEnumerator aniamtion()
+	private IEnumerator Animation()
 	{
         while(true)
 		{

@@ -48,7 +48,7 @@ public class MissionTests : GameTest
         PlayerPrefs.SetInt(Config.Mission.CrossLevelDontDeadTypeIndex, crossType);
         PlayerPrefs.SetInt(Config.Mission.PlayerLevelTypeIndex, levelType);
         gm.levelManager.currLevelIndex = level;
-        gm.levelManager.CheckMisssion();
+        gm.levelManager.CheckMission();
         return gm;
     }
 
@@ -59,9 +59,9 @@ public class MissionTests : GameTest
         Assert.Equal(5, gm.levelManager.currLevelIndex);
         Assert.Equal(4, Pref(Config.Mission.CrossHighestLevel));
         Assert.True(MUI.gameObject.activeSelf);
-        Assert.True(Entry(MissionType.CrossLevelDontDeadType).btMession.interactable);
-        Assert.False(Entry(MissionType.PlayerLevelType).btMession.interactable);
-        Assert.False(Entry(MissionType.ShareType).btMession.interactable);
+        Assert.True(Entry(MissionType.CrossLevelDontDeadType).btMission.interactable);
+        Assert.False(Entry(MissionType.PlayerLevelType).btMission.interactable);
+        Assert.False(Entry(MissionType.ShareType).btMission.interactable);
         Assert.Equal(1, Pref(Config.Mission.CrossLevelDontDeadTypeIndex));
         NoErrors();
     }
@@ -72,13 +72,13 @@ public class MissionTests : GameTest
         var gm = CheckMission(4, 4);
         var e = Entry(MissionType.CrossLevelDontDeadType);
         Assert.Equal("50", e.transform.Find("money").GetComponent<UnityEngine.UI.Text>().text);
-        e.btMession.Click();
+        e.btMission.Click();
         Assert.Equal(6, Coins(3.5f));
         Assert.Equal(50, gm.Gold);
         Assert.False(e);
         var next = Entry(MissionType.CrossLevelDontDeadType);
         Assert.Equal("100", next.transform.Find("money").GetComponent<UnityEngine.UI.Text>().text);
-        Assert.False(next.btMession.interactable);
+        Assert.False(next.btMission.interactable);
         NoErrors();
     }
 
@@ -86,10 +86,10 @@ public class MissionTests : GameTest
     public void The_last_cross_level_mission_pays_once_and_does_not_come_back()
     {
         var gm = CheckMission(1, 9, 1);
-        Entry(MissionType.CrossLevelDontDeadType).btMession.Click();
+        Entry(MissionType.CrossLevelDontDeadType).btMission.Click();
         Engine.Run(3);
         Assert.Equal(100, gm.Gold);
-        Entry(MissionType.CrossLevelDontDeadType).btMession.Click();
+        Entry(MissionType.CrossLevelDontDeadType).btMission.Click();
         Engine.Run(3);
         Assert.Equal(250, gm.Gold);
         MUI.Hide();
@@ -114,7 +114,7 @@ public class MissionTests : GameTest
     public void The_level_mission_fires_on_its_exact_level_only(int type, int level, bool fires)
     {
         CheckMission(level, 0, 0, type);
-        Assert.Equal(fires, MUI != null && Entry(MissionType.PlayerLevelType).btMession.interactable);
+        Assert.Equal(fires, MUI != null && Entry(MissionType.PlayerLevelType).btMission.interactable);
         Assert.Equal(fires ? type + 1 : type, Pref(Config.Mission.PlayerLevelTypeIndex));
     }
 
@@ -181,7 +181,7 @@ public class MissionTests : GameTest
     static void Away(GreatUI ui, double s)
     {
         Engine.Pause(true);
-        typeof(GreatUI).GetField("pasueTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ui, DateTime.Now.AddSeconds(-s));
+        typeof(GreatUI).GetField("pauseTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ui, DateTime.Now.AddSeconds(-s));
         Engine.Pause(false);
     }
 

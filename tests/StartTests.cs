@@ -144,17 +144,17 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void CreatHint_shows_a_hint_that_fades_and_goes()
+    public void CreateHint_shows_a_hint_that_fades_and_goes()
     {
         StartGame(1);
-        UI<HintUI>(Config.UIPrefab.HintUI).CreatHint("hi");
-        var gird = Ui("HintUI/root/gird");
-        var text = gird.GetChild(0).GetComponent<Text>();
+        UI<HintUI>(Config.UIPrefab.HintUI).CreateHint("hi");
+        var grid = Ui("HintUI/root/grid");
+        var text = grid.GetChild(0).GetComponent<Text>();
         Assert.Equal("hi", text.text);
         Engine.Run(1.5f);
         Assert.InRange(text.color.a, 0.1f, 0.9f);
         Engine.Run(0.6f);
-        Assert.Equal(0, gird.childCount);
+        Assert.Equal(0, grid.childCount);
     }
 
     [Fact]
@@ -163,7 +163,7 @@ public class StartTests : GameTest
         var am = AudioManager.Instance;
         Assert.Same(am, AudioManager.Instance);
         Engine.Step();
-        var bg = am.transform.Find("audioSourcebBg").GetComponent<AudioSource>();
+        var bg = am.transform.Find("audioSourceBg").GetComponent<AudioSource>();
         Assert.True(bg.isPlaying);
         Assert.Equal(Resources.Load<AudioClip>(Config.AudioClip.music).name, bg.clip.name);
         SceneManager.LoadScene("Logo");
