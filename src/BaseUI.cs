@@ -102,7 +102,7 @@ public class BaseUI : MonoBehaviour
             //中间-》移动到屏幕右边
             case (UIHideAnimation.CenterMoveToRight):
                 {
-                    root.DOMove((new Vector3(Screen.width * 3 / 2, Screen.height / 2)), 1f).onComplete = ()=>{
+                    root.DOMove(new Vector3(Screen.width * 3 / 2, Screen.height / 2), 1f).onComplete = ()=>{
                         if (_destroy)
                         {
                             UIManager.Instance.RemoveUI(this);

@@ -31,7 +31,7 @@ public class CameraManager : MonoBehaviour {
 		proCamera.AddCameraTarget(GameManager.Instance.gameScene.cameraTarget, 1, 1, 0);
 		// The target is also registered as a cinematic point, so SetCinematics has a point to move
 		// to.
-		cinematics.AddCinematicTarget(GameManager.Instance.gameScene.cameraTarget, 1f, 0f, 1f, Com.LuisPedroFonseca.ProCamera2D.EaseType.EaseOut);
+		cinematics.AddCinematicTarget(GameManager.Instance.gameScene.cameraTarget, 1f, 0f, 1f, EaseType.EaseOut);
 	}
 
 	// Update is called once per frame

@@ -70,7 +70,7 @@ public class ExcelManager : MonoBehaviour {
 		int columnCount = result.Tables[_levelName].Columns.Count;
 		int rowCount = result.Tables[_levelName].Rows.Count;
 
-		GameObject goTmp = Instantiate<GameObject>(Resources.Load<GameObject>("Prefab/Level/Level_template"));
+		GameObject goTmp = Instantiate(Resources.Load<GameObject>("Prefab/Level/Level_template"));
 
 		// Cell B2 holds "startY,endY,startSprite,endSprite". For example, "0,120,a,b" puts
 		// startLine at y 0 and endLine at y 120, with sprites loaded from Images/a and Images/b.
@@ -93,7 +93,7 @@ public class ExcelManager : MonoBehaviour {
 				// created here. The name must match a prefab under Prefab/Obstacle.
 				if (cellArr[j] == "Name"){
 					string goName = result.Tables[_levelName].Rows[i][j].ToString();
-					go = Instantiate<GameObject>(Resources.Load<GameObject>("Prefab/Obstacle/" + goName), goTmp.transform);
+					go = Instantiate(Resources.Load<GameObject>("Prefab/Obstacle/" + goName), goTmp.transform);
 				} else if (cellArr[j] == "Position") {
 					// An empty cell keeps the prefab's own value.
 					if (string.IsNullOrEmpty(result.Tables[_levelName].Rows[i][j].ToString())) continue;
@@ -115,7 +115,7 @@ public class ExcelManager : MonoBehaviour {
 
 					Airflow airflow = go.AddComponent<Airflow>();
 					// Enum.Parse is case sensitive and throws on a name the enum does not define.
-					airflow.direction = (Airflow.Direction)(Enum.Parse(typeof(Airflow.Direction), value[0]));
+					airflow.direction = (Airflow.Direction)Enum.Parse(typeof(Airflow.Direction), value[0]);
 					airflow.airForce = float.Parse(value[1]);
 					airflow.shakeStrength = float.Parse(value[2]);
 				} else if (cellArr[j] == "BlackHole") {
@@ -130,14 +130,14 @@ public class ExcelManager : MonoBehaviour {
 					string[] value = result.Tables[_levelName].Rows[i][j].ToString().Split(',');
 
 					ConveyorBelt conveyorBelt = go.AddComponent<ConveyorBelt>();
-					conveyorBelt.direction = (ConveyorBelt.Direction)(Enum.Parse(typeof(ConveyorBelt.Direction), value[0]));
+					conveyorBelt.direction = (ConveyorBelt.Direction)Enum.Parse(typeof(ConveyorBelt.Direction), value[0]);
 					conveyorBelt.force = float.Parse(value[1]);
 				} else if (cellArr[j] == "Fire") {
 					if (string.IsNullOrEmpty(result.Tables[_levelName].Rows[i][j].ToString())) continue;
 					string[] value = result.Tables[_levelName].Rows[i][j].ToString().Split(',');
 
 					Fire fire = go.AddComponent<Fire>();
-					fire.directionType = (Fire.DirectionType)(Enum.Parse(typeof(Fire.DirectionType), value[0]));
+					fire.directionType = (Fire.DirectionType)Enum.Parse(typeof(Fire.DirectionType), value[0]);
 					fire.ScaleValue = float.Parse(value[1]);
 					fire.ShowTime = float.Parse(value[2]);
 					fire.HideTime = float.Parse(value[3]);
@@ -148,7 +148,7 @@ public class ExcelManager : MonoBehaviour {
 
 					Hide hide = go.AddComponent<Hide>();
 					hide.loop = bool.Parse(value[0]);
-					hide.TwinkleEase = (DG.Tweening.Ease)(Enum.Parse(typeof(DG.Tweening.Ease), value[1]));
+					hide.TwinkleEase = (DG.Tweening.Ease)Enum.Parse(typeof(DG.Tweening.Ease), value[1]);
 					hide.processTime = float.Parse(value[2]);
 					hide.hideTime = float.Parse(value[3]);
 					hide.showTime = float.Parse(value[4]);
@@ -157,7 +157,7 @@ public class ExcelManager : MonoBehaviour {
 					string[] value = result.Tables[_levelName].Rows[i][j].ToString().Split(',');
 
 					Laser laser = go.AddComponent<Laser>();
-					laser.directionType = (Laser.DirectionType)(Enum.Parse(typeof(Laser.DirectionType), value[0]));
+					laser.directionType = (Laser.DirectionType)Enum.Parse(typeof(Laser.DirectionType), value[0]);
 					laser.showTime = float.Parse(value[1]);
 					laser.scaleValue = float.Parse(value[2]);
 					laser.hideTime = float.Parse(value[3]);
@@ -170,7 +170,7 @@ public class ExcelManager : MonoBehaviour {
 					Move move = go.AddComponent<Move>();
 					move.delayTime = float.Parse(value[0]);
 					move.loopEnable = bool.Parse(value[1]);
-					move.loopType = (DG.Tweening.Ease)(Enum.Parse(typeof(DG.Tweening.Ease), value[2]));
+					move.loopType = (DG.Tweening.Ease)Enum.Parse(typeof(DG.Tweening.Ease), value[2]);
 					move.targetPosition.x = float.Parse(value[3]);
 					move.targetPosition.y = float.Parse(value[4]);
 					move.loopInterval = float.Parse(value[5]);
@@ -198,13 +198,13 @@ public class ExcelManager : MonoBehaviour {
 					patrol.routePos = pos;
 					patrol.waitTime = float.Parse(value[(2 * pos.Length) + 1]);
 					patrol.moveTime = float.Parse(value[(2 * pos.Length) + 2]);
-					patrol.MoveEase = (DG.Tweening.Ease)(Enum.Parse(typeof(DG.Tweening.Ease), value[(2 * pos.Length) + 3]));
+					patrol.MoveEase = (DG.Tweening.Ease)Enum.Parse(typeof(DG.Tweening.Ease), value[(2 * pos.Length) + 3]);
 				} else if (cellArr[j] == "Rotate") {
 					if (string.IsNullOrEmpty(result.Tables[_levelName].Rows[i][j].ToString())) continue;
 					string[] value = result.Tables[_levelName].Rows[i][j].ToString().Split(',');
 
 					Rotate rotate = go.AddComponent<Rotate>();
-					rotate.rotateType = (Rotate.RotateType)(Enum.Parse(typeof(Rotate.RotateType), value[0]));
+					rotate.rotateType = (Rotate.RotateType)Enum.Parse(typeof(Rotate.RotateType), value[0]);
 					rotate.rotateSpeed = float.Parse(value[1]);
 					rotate.rotateAroundSpeed = float.Parse(value[2]);
 					rotate.aroundTarget.x = float.Parse(value[3]);
@@ -214,7 +214,7 @@ public class ExcelManager : MonoBehaviour {
 					string[] value = result.Tables[_levelName].Rows[i][j].ToString().Split(',');
 
 					Scale scale = go.AddComponent<Scale>();
-					scale.scaleEase = (DG.Tweening.Ease)(Enum.Parse(typeof(DG.Tweening.Ease), value[0]));
+					scale.scaleEase = (DG.Tweening.Ease)Enum.Parse(typeof(DG.Tweening.Ease), value[0]);
 					scale.scaleInterval = float.Parse(value[1]);
 					scale.scaleValue = float.Parse(value[2]);
 				} else if (cellArr[j] == "Shoot") {
@@ -222,7 +222,7 @@ public class ExcelManager : MonoBehaviour {
 					string[] value = result.Tables[_levelName].Rows[i][j].ToString().Split(',');
 
 					Shoot shoot = go.AddComponent<Shoot>();
-					shoot.directionType = (Shoot.DirectionType)(Enum.Parse(typeof(Shoot.DirectionType), value[0]));
+					shoot.directionType = (Shoot.DirectionType)Enum.Parse(typeof(Shoot.DirectionType), value[0]);
 				} else if (cellArr[j] == "Teleporting") {
 					if (string.IsNullOrEmpty(result.Tables[_levelName].Rows[i][j].ToString())) continue;
 					string[] value = result.Tables[_levelName].Rows[i][j].ToString().Split(',');
@@ -376,7 +376,7 @@ public class ExcelManager : MonoBehaviour {
 				index++;
 				if (level.obstacleList[i].GetComponent<Obstacle>() != null) {
 					Obstacle obs = level.obstacleList[i].GetComponent<Obstacle>();
-					worksheet.Cells[columnIndex[index] + (i+startRow)].Value = (obs.touchDead + "," + obs.lightCross + "," + obs.playerCross);
+					worksheet.Cells[columnIndex[index] + (i+startRow)].Value = obs.touchDead + "," + obs.lightCross + "," + obs.playerCross;
 				}
 				index++;
 				if(level.obstacleList[i].GetComponent<Patrol>() != null) {

@@ -95,9 +95,7 @@ public class Level : MonoBehaviour
             if(levelIndex > PlayerPrefs.GetInt(Config.PlayerPrefs.PlayerLevel) || (levelIndex == PlayerPrefs.GetInt(Config.PlayerPrefs.PlayerLevel)) && (GameManager.Instance.gameTime < PlayerPrefs.GetFloat(Config.PlayerPrefs.GameTime, GameManager.Instance.gameTime))) {
                 PlayerPrefs.SetInt(Config.PlayerPrefs.PlayerLevel, levelIndex);
                 // Time is truncated to two decimals before saving, e.g. 12.3456 becomes 12.34.
-                float temp = (int)(GameManager.Instance.gameTime * 100);
-                float gametime = temp / 100;
-                PlayerPrefs.SetFloat(Config.PlayerPrefs.GameTime, gametime);
+                PlayerPrefs.SetFloat(Config.PlayerPrefs.GameTime, (int)(GameManager.Instance.gameTime * 100) / 100f);
                 PlayerPrefs.SetInt(Config.PlayerPrefs.DeadTimes, GameManager.Instance.player.deadTimes);
             }
 

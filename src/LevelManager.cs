@@ -19,7 +19,7 @@ public class LevelManager : MonoBehaviour
 
     [HideInInspector]
     public Transform birthPoint;//新建关卡出现位点
-    [HeaderAttribute("初始关卡索引")]
+    [Header("初始关卡索引")]
     public int initLevelIndex = 1;
 
     [HideInInspector]
@@ -81,7 +81,7 @@ public class LevelManager : MonoBehaviour
         CreateBoss();
         ResetRestLevel();
         GameManager.Instance.playTimesThisLevel = 1;
-        GameManager.Instance.levelManager.RefreshRestlevelText();
+        RefreshRestlevelText();
         ShowGreatUI();
     }
     /// <summary>

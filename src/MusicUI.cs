@@ -43,14 +43,14 @@ public class MusicUI : BaseUI
             imageLeftArr[i].anchorMin = vLeft;
             imageLeftArr[i].anchorMax = vLeft;
             imageLeftArr[i].pivot = vLeft;
-            imageLeftArr[i].SetSizeWithCurrentAnchors(UnityEngine.RectTransform.Axis.Vertical, height / 2);
+            imageLeftArr[i].SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height / 2);
 
             imageRightArr[i] = Instantiate(Template, Template.transform.parent).transform as RectTransform;
             imageRightArr[i].gameObject.name = "right";
             imageRightArr[i].anchorMin = vRight;
             imageRightArr[i].anchorMax = vRight;
             imageRightArr[i].pivot = vRight;
-            imageRightArr[i].SetSizeWithCurrentAnchors(UnityEngine.RectTransform.Axis.Vertical, height / 2);
+            imageRightArr[i].SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height / 2);
         }
         // Runs Invok after a short delay instead of in the same frame as the setup above.
         Invoke("Invok", 0.01f);
@@ -87,8 +87,8 @@ public class MusicUI : BaseUI
             // A sample is scaled by 20000. Any width of 250 or more is replaced by a random value
             // in 150..249 (int Range excludes the top), so loud bins flicker instead of growing
             // without limit.
-            imageLeftArr[i].SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, samples[i] * 20000 >= 250 ? UnityEngine.Random.Range(150, 250) : (samples[i] * 20000));
-            imageRightArr[i].SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, samples[i] * 20000 >= 250 ? UnityEngine.Random.Range(150, 250) : (samples[i] * 20000));
+            imageLeftArr[i].SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, samples[i] * 20000 >= 250 ? Random.Range(150, 250) : (samples[i] * 20000));
+            imageRightArr[i].SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, samples[i] * 20000 >= 250 ? Random.Range(150, 250) : (samples[i] * 20000));
         }
     }
 

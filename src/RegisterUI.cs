@@ -71,7 +71,7 @@ public class RegisterUI : BaseUI
         // The button is disabled so a second upload cannot start before the screen closes one
         // second later.
         btnRegister.interactable = false;
-        Invoke("OnClickClose", 1f); ;
+        Invoke("OnClickClose", 1f);
     }
 
     public void OnClickRegister()
@@ -82,7 +82,7 @@ public class RegisterUI : BaseUI
             return;
         }
         // Names of 20 characters or more are refused, so at most 19 are allowed.
-        if (name.text.ToCharArray().Length >= 20)
+        if (name.text.Length >= 20)
         {
             hint.text = I2.Loc.LocalizationManager.GetTermTranslation("少于20个字符");
             return;
