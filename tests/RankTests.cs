@@ -70,7 +70,7 @@ public class RankTests : GameTest, IDisposable
         Assert.Null(UI<RegisterUI>(Config.UIPrefab.RegisterUI));
         Until(() => T("RankUI/root/SelfRank").text == "11");
         Assert.Equal(free, T("RankUI/root/SelfName").text);
-        Assert.Equal("p0", T("RankUI/root/name0").text);
+        Until(() => T("RankUI/root/name0").text == "p0");
         NoErrors();
     }
 
